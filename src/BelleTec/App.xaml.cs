@@ -11,6 +11,7 @@ public partial class App : Application
 
         InitializeComponent();
 
+#if ANDROID
         Microsoft.Maui.Handlers.EntryHandler.Mapper.AppendToMapping("Underline", (handler, view) =>
         {
             #region Android
@@ -19,6 +20,7 @@ public partial class App : Application
             (Colors.White));
             #endregion
         });
+#endif
 
         MainPage = new AppShell();
 	}

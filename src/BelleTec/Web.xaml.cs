@@ -46,8 +46,7 @@ public partial class Web : ContentPage
         {
             if (web.CanGoBack == false)
             {
-                MainPage mp = new MainPage();
-                Application.Current.MainPage = mp;
+                await Navigation.PopAsync();
             }
             else
             {
@@ -62,8 +61,7 @@ public partial class Web : ContentPage
     {
         if (web.CanGoBack == false)
         {
-            MainPage mp = new MainPage();
-            Application.Current.MainPage = mp;
+            Navigation.PopAsync();
         }
         else
         {
