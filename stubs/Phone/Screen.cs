@@ -89,44 +89,40 @@ class Screen(PhoneConnectivity network)
         var page = CurrentPage;
         try
         {
-            Do(words, line, page);
+            switch (words.FirstOrDefault())
+            {
+                case "show":
+                    Console.WriteLine($"--- {page.GetType().Name}");
+                    Print(page);
+                    Console.WriteLine("---");
+                    break;
+                case "type" when words.Length > 1:
+                    var entry = Find(page, words[1]) as Entry ?? throw new ArgumentException("not a field: " + words[1]);
+                    entry.Text = words.Length > 2 ? words[2] : "";
+                    break;
+                case "tap" when words.Length > 1:
+                    var what = line.Trim()[4..].Trim();
+                    var last = what.LastIndexOf(' ');
+                    if (last > 0 && int.TryParse(what[(last + 1)..], out var row))
+                        Tap(Find(Row(page, row), what[..last]));
+                    else
+                        Tap(Find(page, what));
+                    break;
+                case "back":
+                    if (!window.Page.SendBackButtonPressed())
+                        Console.WriteLine("[back] nothing to go back to");
+                    break;
+                case "network" when words.Length > 1:
+                    network.Switch(words[1] == "on");
+                    break;
+                default:
+                    Console.WriteLine("commands: show | type NAME TEXT | tap WHAT [ROW] | back | network on|off | quit");
+                    break;
+            }
         }
         catch (ArgumentException e)
         {
             Console.WriteLine("[phone] " + e.Message);
-        }
-    }
-
-    void Do(string[] words, string line, Page page)
-    {
-        switch (words.FirstOrDefault())
-        {
-            case "show":
-                Console.WriteLine($"--- {page.GetType().Name}");
-                Print(page);
-                Console.WriteLine("---");
-                break;
-            case "type" when words.Length > 1:
-                ((Entry)Find(page, words[1])).Text = words.Length > 2 ? words[2] : "";
-                break;
-            case "tap" when words.Length > 1:
-                var what = line.Trim()[4..].Trim();
-                var last = what.LastIndexOf(' ');
-                if (last > 0 && int.TryParse(what[(last + 1)..], out var row))
-                    Tap(Find(Row(page, row), what[..last]));
-                else
-                    Tap(Find(page, what));
-                break;
-            case "back":
-                if (!window.Page.SendBackButtonPressed())
-                    Console.WriteLine("[back] nothing to go back to");
-                break;
-            case "network" when words.Length > 1:
-                network.Switch(words[1] == "on");
-                break;
-            default:
-                Console.WriteLine("commands: show | type NAME TEXT | tap WHAT [ROW] | back | network on|off | quit");
-                break;
         }
     }
 
@@ -166,7 +162,7 @@ class Screen(PhoneConnectivity network)
     }
 
     static Element Row(Page page, int row) =>
-        ((IVisualTreeElement)Visible(page).First(e => BindableLayout.GetItemsSource(e) != null)).GetVisualChildren()
+        (Visible(page).FirstOrDefault(e => BindableLayout.GetItemsSource(e) != null) as IVisualTreeElement)?.GetVisualChildren()
             .ElementAtOrDefault(row - 1) as Element ?? throw new ArgumentException("no row " + row);
 
     static Element Find(Element root, string what) =>
