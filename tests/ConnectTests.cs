@@ -10,11 +10,11 @@ namespace BelleTec.Tests;
 /// </summary>
 public class ConnectTests
 {
-    static int Server(bool offline = false)
+    static int Server(bool offline = false, string password = "secret")
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        _ = Impianto.Serve(listener, "admin", "secret", offline);
+        _ = Impianto.Serve(listener, "admin", password, offline);
         return ((IPEndPoint)listener.LocalEndpoint).Port;
     }
 
@@ -22,10 +22,14 @@ public class ConnectTests
     public void ConnectOpensTheWebPageOfTheImpianto()
     {
         var port = Server();
+        var other = Server(password: "se#cret");
         using var phone = new PhoneSession();
         phone.Add("Casa", "127.0.0.1:" + port);
+        phone.Add("Cancelletto", "127.0.0.1:" + other, pass: "se#cret");
         var screen = phone.Type("tap Connect 1");
         Assert.Contains($"--- Web\n<back_2.png>\n127.0.0.1\n<home.png>\nWebView: http://127.0.0.1:{port}/login.php?id=admin&pass=secret/public/home.html?MODE=WEB", screen);
+        phone.Type("back");
+        Assert.Contains($"WebView: http://127.0.0.1:{other}/login.php?id=admin&pass=se%23cret/", phone.Type("tap Connect 2"));
     }
 
     [Fact]
@@ -55,7 +59,7 @@ public class ConnectTests
         using var phone = new PhoneSession();
         phone.Add("Casa", "127.0.0.1:" + port);
         var home = $"WebView: http://127.0.0.1:{port}/login.php?id=admin&pass=secret/public/home.html?MODE=WEB";
-        Assert.Contains(home, phone.Type("tap Connect 1", "tap home"));
+        Assert.Contains($"WebView: http://127.0.0.1:{port}/public/home.html?MODE=WEB", phone.Type("tap Connect 1", "tap home"));
         Assert.Contains("--- MainPage", phone.Type("tap back_2"));
         Assert.Contains(home, phone.Type("tap Connect 1"));
         Assert.Contains("--- MainPage", phone.Type("back"));
@@ -71,10 +75,13 @@ public class ConnectTests
         phone.Add("Sbagliata", "127.0.0.1:" + port, pass: "wrong");
         phone.Add("Offline", "127.0.0.1:" + offline);
         phone.Add("Spenta", "127.0.0.1:1");
+        phone.Add("Sicura", "https://127.0.0.1:" + port);
 
         Assert.Contains("[alert] Errore: Credenziali errate, verifica che i dati inseriti siano corretti [OK]", phone.Type("tap Connect 1"));
         Assert.Contains("[alert] Errore: Impossibile connettersi con l'impianto, potrebbe essere offline [OK]", phone.Type("tap Connect 2"));
         Assert.Contains("[alert] Errore: Non riesco a connettermi al server, controlla che il link inserito sia corretto [OK]", phone.Type("tap Connect 3"));
+        // The server check reaches the stand-in, which speaks no TLS, so the https login fails.
+        Assert.Contains("[alert] Errore: Credenziali errate", phone.Type("tap Connect 4"));
         var screen = phone.Type("network off", "tap Connect 1");
         Assert.Contains("[alert] Connessione: NON hai accesso ad internet, verifica la tua connessione di rete [OK]", screen);
         Assert.Contains("--- MainPage", screen);

@@ -33,6 +33,9 @@ public class MainScreenTests
         Assert.Contains("-- riga 1\n<Expand: expand_white.png>\nMia Casa", screen);
         Assert.DoesNotContain("[nome_ins:", screen);
         Assert.Equal("impLogon=1", phone.Preferences.Trim());
+        var typed = phone.Type("tap add_icon3", "type nome_ins Mare", "type host_ins http://127.0.0.1", "type porta_ins 8081",
+            "type user_ins admin", "type pass_ins secret", "tap Ok", "tap Expand 2", "tap Modifica 2");
+        Assert.Contains("[host_ins: http://127.0.0.1] (Server)\n[porta_ins: 8081] (Porta)", typed);
 
         phone.Restart();
         Assert.Contains("-- riga 1\n<Expand: expand_white.png>\nMia Casa", phone.Type());
@@ -43,6 +46,9 @@ public class MainScreenTests
     {
         using var phone = new PhoneSession();
         var screen = phone.Type("type host_ins 127.0.0.1:8080", "type pass_ins secret", "tap Ok");
+        Assert.Contains("Compila tutti i campi", screen);
+        Assert.DoesNotContain("-- riga 1", screen);
+        screen = phone.Type("type host_ins http://127.0.0.1:8080/", "type user_ins admin", "tap Ok");
         Assert.Contains("Compila tutti i campi", screen);
         Assert.DoesNotContain("-- riga 1", screen);
     }
@@ -60,6 +66,7 @@ public class MainScreenTests
         Assert.Contains("-- riga 1\n<Expand: expand_white.png>\nCasa Mare", screen);
         Assert.DoesNotContain("[nome_ins:", screen);
         Assert.Equal("impLogon=1", phone.Preferences.Trim());
+        Assert.Contains("[host_ins: http://127.0.0.1] (Server)\n[porta_ins: 8080] (Porta)", phone.Type("tap Expand 1", "tap Modifica 1"));
     }
 
     [Fact]
@@ -76,6 +83,8 @@ public class MainScreenTests
         Assert.Contains("[vibrazione] 200 ms", screen);
         Assert.DoesNotContain("-- riga 1", screen);
         Assert.Equal("impLogon=-1", phone.Preferences.Trim());
+        phone.Add("Sicura", "https://127.0.0.1:8080");
+        Assert.Contains("[push] unsubscribe 127.0.0.1.8080", phone.Type("tap Expand 1", "tap Elimina 1", "Si"));
     }
 
     [Fact]

@@ -24,13 +24,14 @@ public static class DatabaseTools
                 return;
             }
 
-            // Assigned before the table exists, so if CreateTableAsync throws, later calls return
-            // early and skip table creation.
+            // Assigned before the table exists; if CreateTableAsync throws, it is cleared so the next
+            // call creates the table again.
             db = new SQLiteAsyncConnection(Path.Combine(FileSystem.AppDataDirectory, "domotiche.db"));
             await db.CreateTableAsync<Domotica>();
         }
         catch (SQLiteException ex)
         {
+            db = null;
         }
     }
 
@@ -51,7 +52,7 @@ public static class DatabaseTools
         }
         catch (SQLiteException ex)
         {
-
+            throw;
         }
 
     }
@@ -106,6 +107,7 @@ public static class DatabaseTools
         }
         catch (SQLiteException ex)
         {
+            throw;
         }
     }
 
@@ -128,7 +130,7 @@ public static class DatabaseTools
         }
         catch(SQLiteException ex)
         {
-            return null;
+            throw;
         }
         
     }

@@ -142,7 +142,7 @@ public partial class MainPage : ContentPage
             request.Method = "GET";
             request.AllowAutoRedirect = true;
             request.Timeout = 5000;
-            var response = request.GetResponse();
+            using var response = request.GetResponse();
             if (response.ResponseUri.AbsolutePath.Contains("/login.html") == true)
                 return true; 
             else
@@ -161,15 +161,15 @@ public partial class MainPage : ContentPage
         string link = "";
         if (!d.host.Contains("/lo"))
         {
-            link = d.host + ":" + d.porta + "/login.php?id="+d.user+"&pass="+d.pass;
+            link = d.host + ":" + d.porta + "/login.php?id="+Uri.EscapeDataString(d.user)+"&pass="+Uri.EscapeDataString(d.pass);
         }
         else
         {
             string[] tempLink = d.host.Split("/lo");
-            link = tempLink[0] + ":" + d.porta + "/login.php?id=" + d.user + "&pass=" + d.pass;
+            link = tempLink[0] + ":" + d.porta + "/login.php?id=" + Uri.EscapeDataString(d.user) + "&pass=" + Uri.EscapeDataString(d.pass);
         }
 
-        if (!d.host.Contains("http://"))
+        if (!d.host.Contains("http://") && !d.host.Contains("https://"))
         {
             link = "http://" + link;
         }
@@ -182,7 +182,7 @@ public partial class MainPage : ContentPage
         try
         {
             Uri uri = new Uri(url);
-            Socket t = new Socket(SocketType.Stream, ProtocolType.Tcp);
+            using Socket t = new Socket(SocketType.Stream, ProtocolType.Tcp);
             t.LingerState = new LingerOption(true, 30);
             t.ReceiveTimeout = 30000;
             await t.ConnectAsync(uri.Host, uri.Port);
@@ -288,6 +288,11 @@ public partial class MainPage : ContentPage
                             host = host_ins.Text.Split(":")[0].Replace(" ", "").ToLower() + ":" + host_ins.Text.Split(":")[1].Replace(" ", "").ToLower();
                             port = host_ins.Text.Split(":")[2].Replace(" ", "").ToLower();
                         }
+                        else
+                        {
+                            host = host_ins.Text.Replace(" ", "").ToLower();
+                            port = porta_ins.Text.Replace(" ", "").ToLower();
+                        }
                     }
                     catch (Exception)
                     {
@@ -297,7 +302,7 @@ public partial class MainPage : ContentPage
                 }
                 else
                 {
-                    if (host_ins.Text.Contains(":"))
+                    if (host_ins.Text.Contains(":") && !separati[0].Contains("http"))
                     {
                         host = host_ins.Text.Split(":")[0].Replace(" ", "").ToLower();
                         port = host_ins.Text.Split(":")[1].Replace(" ", "").ToLower();
@@ -328,6 +333,7 @@ public partial class MainPage : ContentPage
                 }
                 catch (Exception)
                 {
+                    await DisplayAlert("Errore", "Impossibile salvare l'impianto", "OK");
                 }
                 finally
                 {
@@ -394,6 +400,11 @@ public partial class MainPage : ContentPage
                             host = host_ins.Text.Split(":")[0].Replace(" ", "").ToLower() + ":" + host_ins.Text.Split(":")[1].Replace(" ", "").ToLower();
                             port = host_ins.Text.Split(":")[2].Replace(" ", "").ToLower();
                         }
+                        else
+                        {
+                            host = host_ins.Text.Replace(" ", "").ToLower();
+                            port = porta_ins.Text.Replace(" ", "").ToLower();
+                        }
                     }
                     catch (Exception)
                     {
@@ -403,7 +414,7 @@ public partial class MainPage : ContentPage
                 }
                 else
                 {
-                    if (host_ins.Text.Contains(":"))
+                    if (host_ins.Text.Contains(":") && !separati[0].Contains("http"))
                     {
                         host = host_ins.Text.Split(":")[0].Replace(" ", "").ToLower();
                         port = host_ins.Text.Split(":")[1].Replace(" ", "").ToLower();
@@ -450,6 +461,7 @@ public partial class MainPage : ContentPage
                 }
                 catch (Exception)
                 {
+                    await DisplayAlert("Errore", "Impossibile salvare l'impianto", "OK");
                 }
                 finally
                 {
@@ -525,7 +537,7 @@ public partial class MainPage : ContentPage
             {
                 var dom = await DatabaseTools.LeggiElemento(Convert.ToInt32(xLabel.Text));
                 string host;
-                if (!dom.host.Contains("http://"))
+                if (!dom.host.Contains("http://") && !dom.host.Contains("https://"))
                 {
                     host = dom.host;
                 }

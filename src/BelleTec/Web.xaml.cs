@@ -35,7 +35,7 @@ public partial class Web : ContentPage
                 }
             }
             titolo.Text = host;
-            addLink = link + "public/home.html?MODE=WEB";
+            addLink = new Uri(link).GetLeftPart(UriPartial.Authority) + "/public/home.html?MODE=WEB";
         }
     }
 
