@@ -33,9 +33,8 @@ public class MainScreenTests
         Assert.Contains("-- riga 1\n<Expand: expand_white.png>\nMia Casa", screen);
         Assert.DoesNotContain("[nome_ins:", screen);
         Assert.Equal("impLogon=1", phone.Preferences.Trim());
-        var typed = phone.Type("tap add_icon3", "type nome_ins Mare", "type host_ins http://127.0.0.1", "type porta_ins 8081",
-            "type user_ins admin", "type pass_ins secret", "tap Ok", "tap Expand 2", "tap Modifica 2");
-        Assert.Contains("[host_ins: http://127.0.0.1] (Server)\n[porta_ins: 8081] (Porta)", typed);
+        phone.Add("Mare", "http://127.0.0.1", porta: "8081");
+        Assert.Contains("[host_ins: http://127.0.0.1] (Server)\n[porta_ins: 8081] (Porta)", phone.Type("tap Expand 2", "tap Modifica 2"));
 
         phone.Restart();
         Assert.Contains("-- riga 1\n<Expand: expand_white.png>\nMia Casa", phone.Type());

@@ -65,12 +65,14 @@ sealed class PhoneSession : IDisposable
     /// <summary>
     /// Adds an impianto through the form, as a user fills it in.
     /// </summary>
-    public string Add(string nome, string server, bool login = false, string pass = "secret")
+    public string Add(string nome, string server, bool login = false, string pass = "secret", string porta = null)
     {
         var screen = Type();
         if (!screen.Contains("[nome_ins:"))
             screen = Type("tap add_icon3");
         var lines = new List<string> { "type nome_ins " + nome, "type host_ins " + server, "type user_ins admin", "type pass_ins " + pass };
+        if (porta != null)
+            lines.Add("type porta_ins " + porta);
         if (screen.Contains("[x]") != login)
             lines.Add("tap logStart");
         return Type([.. lines, "tap Ok"]);
