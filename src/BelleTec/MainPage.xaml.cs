@@ -1,7 +1,4 @@
-using System.Diagnostics;
 using System.Net;
-using System.Net.Http;
-using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text;
 using Plugin.Firebase.CloudMessaging;
@@ -54,7 +51,6 @@ public partial class MainPage : ContentPage
         var parent = b.Parent;
         var credenziali = (StackLayout)parent.FindByName("Credenziali");
         var background = (Frame)parent.FindByName("Back_Cred");
-        var ID = (Label)parent.FindByName("id");
 
         if (b.Rotation < 10 && b.Rotation > -10)
         {
@@ -119,7 +115,7 @@ public partial class MainPage : ContentPage
         ImageButton b = (sender as ImageButton);
         b.IsVisible = false;
         await barra.ProgressTo(0, 100, Easing.Linear);
-        var parent = (sender as ImageButton).Parent;
+        var parent = b.Parent;
         var ID = (Label)parent.FindByName("id");
         var LoadingIndicator = (ActivityIndicator)parent.FindByName("LoadingIndicator");
         LoadingIndicator.IsRunning = true;
@@ -191,11 +187,11 @@ public partial class MainPage : ContentPage
                 Console.WriteLine("Socket non connesso!!");
             }
             string message = "GET /read.php?TST HTTP/1.1\r\nHost: 127.0.0.1\r\nConnection: keep-alive\r\nAccept: text/html\r\nUser-Agent: AppIxroFen\r\n\r\n";
-            byte[] msg = System.Text.Encoding.ASCII.GetBytes(message);
+            byte[] msg = Encoding.ASCII.GetBytes(message);
             byte[] response = new byte[256];
             await t.SendAsync(msg, SocketFlags.None);
             int response_ = await t.ReceiveAsync(response);
-            string catturato = System.Text.Encoding.ASCII.GetString(response);
+            string catturato = Encoding.ASCII.GetString(response);
             t.Close();
             if (response_ < 1)
                 return 1;
@@ -282,8 +278,7 @@ public partial class MainPage : ContentPage
                 {
                     try
                     {
-                        int d;
-                        if (int.TryParse(separati[2], out d))
+                        if (int.TryParse(separati[2], out _))
                         {
                             host = host_ins.Text.Split(":")[0].Replace(" ", "").ToLower() + ":" + host_ins.Text.Split(":")[1].Replace(" ", "").ToLower();
                             port = host_ins.Text.Split(":")[2].Replace(" ", "").ToLower();
@@ -394,8 +389,7 @@ public partial class MainPage : ContentPage
                 {
                     try
                     {
-                        int d;
-                        if (int.TryParse(separati[2], out d))
+                        if (int.TryParse(separati[2], out _))
                         {
                             host = host_ins.Text.Split(":")[0].Replace(" ", "").ToLower() + ":" + host_ins.Text.Split(":")[1].Replace(" ", "").ToLower();
                             port = host_ins.Text.Split(":")[2].Replace(" ", "").ToLower();
@@ -680,8 +674,7 @@ public partial class MainPage : ContentPage
                 {
                     try
                     {
-                        int d;
-                        if (int.TryParse(numero[2], out d))
+                        if (int.TryParse(numero[2], out _))
                         {
                             porta_ins.IsVisible = false;
                         }

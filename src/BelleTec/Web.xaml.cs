@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace BelleTec;
 
 public partial class Web : ContentPage
@@ -10,7 +8,6 @@ public partial class Web : ContentPage
         InitializeComponent();
         if (istruzione == true)
         {
-            string xLink = "";
             if (link.Contains("/read.php?") == true)
             {
                 // Url con istruzione
