@@ -178,22 +178,22 @@ public partial class MainPage : ContentPage
         try
         {
             Uri uri = new Uri(url);
-            using Socket t = new Socket(SocketType.Stream, ProtocolType.Tcp);
-            t.LingerState = new LingerOption(true, 30);
-            t.ReceiveTimeout = 30000;
-            await t.ConnectAsync(uri.Host, uri.Port);
-            if(t.Connected == false)
+            using Socket socket = new Socket(SocketType.Stream, ProtocolType.Tcp);
+            socket.LingerState = new LingerOption(true, 30);
+            socket.ReceiveTimeout = 30000;
+            await socket.ConnectAsync(uri.Host, uri.Port);
+            if(socket.Connected == false)
             {
                 Console.WriteLine("Socket non connesso!!");
             }
             string message = "GET /read.php?TST HTTP/1.1\r\nHost: 127.0.0.1\r\nConnection: keep-alive\r\nAccept: text/html\r\nUser-Agent: AppIxroFen\r\n\r\n";
             byte[] msg = Encoding.ASCII.GetBytes(message);
             byte[] response = new byte[256];
-            await t.SendAsync(msg, SocketFlags.None);
-            int response_ = await t.ReceiveAsync(response);
+            await socket.SendAsync(msg, SocketFlags.None);
+            int ricevuti = await socket.ReceiveAsync(response);
             string catturato = Encoding.ASCII.GetString(response);
-            t.Close();
-            if (response_ < 1)
+            socket.Close();
+            if (ricevuti < 1)
                 return 1;
             else if (catturato.Contains("CAL"))
             {
